@@ -1,0 +1,40 @@
+// The scenes the code loads by name, built as the editor would lay them out: the GameObjects, the src/
+// components and every field that the code reads. No scene files are written.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static bool debug;
+
+	public static void Register(bool isDebug)
+	{
+		debug = isDebug;
+		Screen.width = 1536;
+		Screen.height = 2048;
+		Screen.dpi = 264;
+		Host.scenes["levelLoading_Loader"] = () => Script<scenePreLoader>("loader").loadScene = "levelLoading";
+		Host.scenes["BetweenLevelLoading_Loader"] = () => Script<scenePreLoader>("loader").loadScene = "BetweenLevelLoading";
+		Host.scenes["levelLoader"] = () => Script<levelLoader>("loader");
+		Host.scenes["CreditsLoader"] = () => Script<creditsLoader>("loader");
+		Host.scenes["backToMenuLoader"] = () => Script<backToMenuLoader>("loader");
+		Host.scenes["splash"] = () => Script<splashScreen>("splash");
+		Host.scenes["Level"] = Level;
+	}
+
+	// The play code is not part of this code.
+	static void Level()
+	{
+	}
+
+	static T Script<T>(string name) where T : Component, new() { return new GameObject(name).AddComponent<T>(); }
+
+	static GameObject Obj(string name, float x, float y, GameObject parent = null, float z = 0)
+	{
+		var o = new GameObject(name);
+		if (parent) o.transform.parent = parent.transform;
+		o.transform.localPosition = new Vector3(x, y, z);
+		return o;
+	}
+}
