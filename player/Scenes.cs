@@ -21,6 +21,8 @@ public static partial class Scenes
 		Host.scenes["backToMenuLoader"] = () => Script<backToMenuLoader>("loader");
 		Host.scenes["splash"] = () => Script<splashScreen>("splash");
 		Host.scenes["Level"] = Level;
+		Host.scenes["levelLoading"] = Map;
+		Host.scenes["BetweenLevelLoading"] = StartScreen;
 	}
 
 	// The play code is not part of this code.
@@ -29,6 +31,33 @@ public static partial class Scenes
 	}
 
 	static T Script<T>(string name) where T : Component, new() { return new GameObject(name).AddComponent<T>(); }
+
+	static Camera MainCamera()
+	{
+		var o = Obj("Main Camera", 0, 0, null, -10);
+		o.tag = "MainCamera";
+		return o.AddComponent<Camera>();
+	}
+
+	static GameObject Box(GameObject o, float width, float height)
+	{
+		o.AddComponent<Collider>().size = new Vector3(width, height, 0);
+		return o;
+	}
+
+	static GameObject Animated(GameObject o, string clip, float length)
+	{
+		o.AddComponent<Animation>().AddClip(new AnimationClip { length = length }, clip);
+		return o;
+	}
+
+	static GameObject Inactive(GameObject o)
+	{
+		o.SetActive(false);
+		return o;
+	}
+
+	static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
 	static GameObject Obj(string name, float x, float y, GameObject parent = null, float z = 0)
 	{

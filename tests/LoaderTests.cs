@@ -28,6 +28,8 @@ public class LoaderTests
 	[Theory]
 	[InlineData("levelLoader", "Level")]
 	[InlineData("splash", "Level")]
+	[InlineData("levelLoading_Loader", "levelLoading")]
+	[InlineData("BetweenLevelLoading_Loader", "BetweenLevelLoading")]
 	public void LoaderLoadsItsScene(string loader, string scene)
 	{
 		Play.Open(loader);
