@@ -25,9 +25,28 @@ public static partial class Scenes
 		Host.scenes["BetweenLevelLoading"] = StartScreen;
 	}
 
-	// The play code is not part of this code.
+	// The level's parts that are this code's; its play code is not part of it.
 	static void Level()
 	{
+		MainCamera();
+		var orth = Obj("tk2dCamera", 768, 1024, null, -10);
+		orth.AddComponent<Camera>();
+		orth.AddComponent<tk2dCamera>();
+		Obj("caster", 100, 200);
+		var card = Animated(Obj("aiCard", 0, 0), "aiCard", 0.25f);
+		var face = Obj("aiCardFace", 0, 0, card);
+		face.AddComponent<SpriteRenderer>();
+		card.AddComponent<AIcard>().cardUI = face.AddComponent<uiCardInfo>();
+		var moment = Animated(Obj("momentButton", 600, 900), "moment", 2);
+		moment.animation.Play();
+		moment.AddComponent<momentButton>().optionsBtn = Inactive(Obj("optionsBtn", 600, 900));
+		var effect = Obj("effect", 0, 0);
+		effect.AddComponent<ParticleSystem>();
+		effect.AddComponent<Renderer>();
+		effect.AddComponent<moveToForeground>();
+		var sprite = Obj("sprite", 0, 0);
+		sprite.AddComponent<SpriteRenderer>();
+		sprite.AddComponent<spriteSwapper>().mySprite = "adventureBook_Isle";
 	}
 
 	static T Script<T>(string name) where T : Component, new() { return new GameObject(name).AddComponent<T>(); }
