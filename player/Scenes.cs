@@ -21,6 +21,7 @@ public static partial class Scenes
 		Host.scenes["backToMenuLoader"] = () => Script<backToMenuLoader>("loader");
 		Host.scenes["splash"] = () => Script<splashScreen>("splash");
 		Host.scenes["Level"] = Level;
+		Host.scenes["gameStartMenu"] = Menu;
 		Host.scenes["levelLoading"] = Map;
 		Host.scenes["BetweenLevelLoading"] = StartScreen;
 	}

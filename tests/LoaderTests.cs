@@ -28,6 +28,7 @@ public class LoaderTests
 	[Theory]
 	[InlineData("levelLoader", "Level")]
 	[InlineData("splash", "Level")]
+	[InlineData("backToMenuLoader", "gameStartMenu")]
 	[InlineData("levelLoading_Loader", "levelLoading")]
 	[InlineData("BetweenLevelLoading_Loader", "BetweenLevelLoading")]
 	public void LoaderLoadsItsScene(string loader, string scene)
