@@ -568,14 +568,7 @@ namespace UnityEngine
 		internal static object Call(MonoBehaviour b, string name, params object[] args)
 		{
 			var m = Method(b, name, args.Length);
-			try
-			{
-				return m == null ? null : m.Invoke(b, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				throw e.InnerException;
-			}
+			return m == null ? null : m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
