@@ -12,11 +12,14 @@ public static class Commands
 		switch (word[0])
 		{
 			case "tap":
+				var tapped = word.Length == 3 ? null : Find(word[1]);
 				if (word.Length == 3) FingerGestures.RaiseFingerTap(0, new Vector2(Number(word[1]), Number(word[2])));
-				else if (Find(word[1])) FingerGestures.RaiseFingerTap(0, Point(word[1]));
+				else if (tapped) FingerGestures.RaiseFingerTap(0, Point(tapped));
 				break;
 			case "drag":
-				if (Find(word[1]) && Find(word[2])) Drag(Point(word[1]), Point(word[2]));
+				var from = Find(word[1]);
+				var onto = Find(word[2]);
+				if (from && onto) Drag(Point(from), Point(onto));
 				break;
 			case "wait":
 				Host.Run(Number(word[1]));
@@ -25,7 +28,8 @@ public static class Commands
 				Load(word[1]);
 				break;
 			case "show":
-				if (Find(word[1])) Show(Find(word[1]));
+				var shown = Find(word[1]);
+				if (shown) Show(shown);
 				break;
 			default:
 				Debug.Log("unknown command: " + line);
@@ -42,7 +46,7 @@ public static class Commands
 		return found;
 	}
 
-	static Vector2 Point(string name) { return Camera.main.WorldToScreenPoint(Host.Find(name).transform.position); }
+	static Vector2 Point(GameObject o) { return Camera.main.WorldToScreenPoint(o.transform.position); }
 
 	static void Drag(Vector2 from, Vector2 to)
 	{

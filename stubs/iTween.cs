@@ -54,11 +54,12 @@ public class iTween : MonoBehaviour
 	{
 		if (done) return;
 		elapsed += Time.deltaTime;
-		var v = Vector3.Lerp(from, to, elapsed >= time - 1e-4f ? 1 : elapsed / time);
+		bool finished = elapsed >= time - 1e-4f;
+		var v = Vector3.Lerp(from, to, finished ? 1 : elapsed / time);
 		if (scale) transform.localScale = v;
 		else if (local) transform.localPosition = v;
 		else transform.position = v;
-		if (elapsed < time - 1e-4f) return;
+		if (!finished) return;
 		done = true;
 		running.Remove(this);
 		Destroy(this);
