@@ -30,7 +30,7 @@ public class levelStartScreen : MonoBehaviour //the png/card "splash" screen at 
 		if(PlayerPrefs.HasKey("currentLevel")){ 
 			curLvl = PlayerPrefs.GetInt("currentLevel");
 		}else{
-			curLvl = 8;
+			curLvl = 1;
 			PlayerPrefs.SetInt("currentLevel", 1);
 		}
 		

@@ -961,11 +961,11 @@ public class startMenu : MonoBehaviour
 	void twitterPressed()
     {
         float tmpTime;
-        tmpTime = Time.timeSinceLevelLoad;
+        tmpTime = Time.realtimeSinceStartup;
         // The app scheme is tried first. The web profile opens when the check finds no more than 1
         // second has passed.
         Application.OpenURL("twitter:///user?screen_name=studio_dev");
-        if (Time.timeSinceLevelLoad - tmpTime <= 1f)
+        if (Time.realtimeSinceStartup - tmpTime <= 1f)
             Application.OpenURL("http://www.twitter.com/studio_dev");
     }
 
@@ -973,9 +973,9 @@ public class startMenu : MonoBehaviour
 	void twitterFredPressed()
     {
         float tmpTime;
-        tmpTime = Time.timeSinceLevelLoad;
+        tmpTime = Time.realtimeSinceStartup;
         Application.OpenURL("twitter:///user?screen_name=art_dev");
-        if (Time.timeSinceLevelLoad - tmpTime <= 1f)
+        if (Time.realtimeSinceStartup - tmpTime <= 1f)
             Application.OpenURL("http://www.twitter.com/art_dev");
     }
 
@@ -983,9 +983,9 @@ public class startMenu : MonoBehaviour
 	void twitterIanPressed()
     {
         float tmpTime;
-        tmpTime = Time.timeSinceLevelLoad;
+        tmpTime = Time.realtimeSinceStartup;
         Application.OpenURL("twitter:///user?screen_name=sound_dev");
-        if (Time.timeSinceLevelLoad - tmpTime <= 1f)
+        if (Time.realtimeSinceStartup - tmpTime <= 1f)
             Application.OpenURL("http://www.twitter.com/sound_dev");
     }
 

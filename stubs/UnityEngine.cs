@@ -320,6 +320,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return 1f / Host.framesPerSecond; } }
 		public static float time { get { return (float)Host.time; } }
 		public static float timeSinceLevelLoad { get { return (float)(Host.time - Host.levelStart); } }
+		public static float realtimeSinceStartup { get { return (float)(Host.clock.Elapsed.TotalSeconds + Host.away); } }
 	}
 
 	public static class Screen
@@ -397,7 +398,12 @@ namespace UnityEngine
 			else Debug.LogError("Level '" + name + "' couldn't be loaded");
 		}
 
-		public static void OpenURL(string url) { Debug.Log("open url: " + url); }
+		public static void OpenURL(string url)
+		{
+			double seconds;
+			if (Host.apps.TryGetValue(url.Split(':')[0], out seconds)) Host.away += seconds;
+			Debug.Log("open url: " + url);
+		}
 	}
 
 	public static class Debug
@@ -431,6 +437,10 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		public static readonly List<string> log = new List<string>();
+		// The device's apps by the URL scheme each opens, with the seconds the player stays in it while the game waits.
+		public static readonly Dictionary<string, double> apps = new Dictionary<string, double>();
+		internal static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		internal static double away;
 		internal static readonly List<Tuple<double, Object>> destroyAt = new List<Tuple<double, Object>>();
 		static readonly List<Routine> routines = new List<Routine>();
 		internal static bool loading;

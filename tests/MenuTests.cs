@@ -198,6 +198,11 @@ public class MenuTests
 		Assert.Contains("open url: http://www.twitter.com/sound_dev", Host.log);
 		Assert.Contains("Tutorial", Host.log);
 		Assert.Contains("Settings", Host.log);
+		Host.apps["twitter"] = 5;
+		Host.log.Clear();
+		Play.Do("tap btn_Twitter");
+		Assert.Contains("open url: twitter:///user?screen_name=studio_dev", Host.log);
+		Assert.DoesNotContain("open url: http://www.twitter.com/studio_dev", Host.log);
 	}
 
 	[Fact]

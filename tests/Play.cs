@@ -18,6 +18,7 @@ static class Play
 		AudioListener.volume = 1;
 		Scenes.Register(debug);
 		Host.log.Clear();
+		Host.apps.Clear();
 		Application.LoadLevel(scene);
 		Host.Step();
 	}
