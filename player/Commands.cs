@@ -12,9 +12,12 @@ public static class Commands
 		switch (word[0])
 		{
 			case "tap":
-				var tapped = word.Length == 3 ? null : Find(word[1]);
 				if (word.Length == 3) FingerGestures.RaiseFingerTap(0, new Vector2(Number(word[1]), Number(word[2])));
-				else if (tapped) FingerGestures.RaiseFingerTap(0, Point(tapped));
+				else
+				{
+					var tapped = Find(word[1]);
+					if (tapped) FingerGestures.RaiseFingerTap(0, Point(tapped));
+				}
 				break;
 			case "drag":
 				var from = Find(word[1]);
