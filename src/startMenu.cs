@@ -7,9 +7,7 @@ using Boo.Lang;
 [Serializable]
 public class startMenu : MonoBehaviour
 {
-	public
-
-	bool isDebug; //Debug only
+	public bool isDebug; //Debug only
 	public Camera UICamera;
 
 	//Objects in Start
@@ -101,9 +99,8 @@ public class startMenu : MonoBehaviour
         // card spacing in onAnimComplete.
         if (Mathf.Abs(((float)Screen.height/2048) - ((float)Screen.width/1536)) > .05f) //if on 4:3 aspect or greater (such as iPad 3,4 1280 x 960, or 5:4) 
         {
-            int x = 92;
             Vector3 temp = twitterBtn.localPosition;
-            temp.x = x;
+            temp.x = 92;
             twitterBtn.localPosition = temp;
             isThinnerDisplay = true;
         }
@@ -171,7 +168,7 @@ public class startMenu : MonoBehaviour
 
         // Index 0 is skipped, so the first card of each set is never hidden or swapped for its
         // empty slot by the saved unlock keys.
-        for (int i = (1); i < positiveTraits.Length; i++)
+        for (int i = 1; i < positiveTraits.Length; i++)
         {
             if (!PlayerPrefs.HasKey("posTrait" + i))
             {
@@ -184,7 +181,7 @@ public class startMenu : MonoBehaviour
             }
         }
 
-        for (int i = (1); i < negativeTraits.Length; i++)
+        for (int i = 1; i < negativeTraits.Length; i++)
         {
             if (!PlayerPrefs.HasKey("negTrait" + i))
             {
@@ -742,38 +739,30 @@ public class startMenu : MonoBehaviour
         }
         positiveSelectionIndex = -1;
         negativeSelectionIndex = -1;
-        int temp = 0;
-        Vector3 temp2 = traitBanner2.transform.localPosition;
-        temp2.x = temp;
-        traitBanner2.transform.localPosition = temp2;
-        temp = 0;
-        temp2 = traitBannerShieldObj.transform.localPosition;
-        temp2.x = temp;
-        traitBannerShieldObj.transform.localPosition = temp2;
-        temp = 0;
-        temp2 = traitCardsParent.transform.localPosition;
-        temp2.x = temp;
-        traitCardsParent.transform.localPosition = temp2;
-        temp = 0;
-        temp2 = gemUnlockPlace.transform.localPosition;
-        temp2.x = temp;
-        gemUnlockPlace.transform.localPosition = temp2;
-        temp = 0;
-        temp2 = gemLockPlace.transform.localPosition;
-        temp2.x = temp;
-        gemLockPlace.transform.localPosition = temp2;
-        temp = -360;
-        temp2 = posCardPlace.transform.localPosition;
-        temp2.x = temp;
-        posCardPlace.transform.localPosition = temp2;
-        temp = 360;
-        temp2 = negCardPlace.transform.localPosition;
-        temp2.x = temp;
-        negCardPlace.transform.localPosition = temp2;
-        temp = 1536;
-        temp2 = traitAcceptSection.transform.localPosition;
-        temp2.x = temp;
-        traitAcceptSection.transform.localPosition = temp2;
+        Vector3 localPos = traitBanner2.transform.localPosition;
+        localPos.x = 0;
+        traitBanner2.transform.localPosition = localPos;
+        localPos = traitBannerShieldObj.transform.localPosition;
+        localPos.x = 0;
+        traitBannerShieldObj.transform.localPosition = localPos;
+        localPos = traitCardsParent.transform.localPosition;
+        localPos.x = 0;
+        traitCardsParent.transform.localPosition = localPos;
+        localPos = gemUnlockPlace.transform.localPosition;
+        localPos.x = 0;
+        gemUnlockPlace.transform.localPosition = localPos;
+        localPos = gemLockPlace.transform.localPosition;
+        localPos.x = 0;
+        gemLockPlace.transform.localPosition = localPos;
+        localPos = posCardPlace.transform.localPosition;
+        localPos.x = -360;
+        posCardPlace.transform.localPosition = localPos;
+        localPos = negCardPlace.transform.localPosition;
+        localPos.x = 360;
+        negCardPlace.transform.localPosition = localPos;
+        localPos = traitAcceptSection.transform.localPosition;
+        localPos.x = 1536;
+        traitAcceptSection.transform.localPosition = localPos;
         posTraitHide.SetActive(false);
         negTraitHide.SetActive(true);
         posTraitCardsParent.SetActive(true);
@@ -781,10 +770,9 @@ public class startMenu : MonoBehaviour
         traitBanner1.SetActive(true);
         traitBanner2.SetActive(false);
         traitBannerShieldObj.SetActive(true);
-        float temp3 = (434.04f);
-        temp2 = cardHolders.transform.localPosition;
-        temp2.y = temp3;
-        cardHolders.transform.localPosition = temp2;
+        localPos = cardHolders.transform.localPosition;
+        localPos.y = 434.04f;
+        cardHolders.transform.localPosition = localPos;
         dragObject = null;
         disableFingerTap = false;
     }
@@ -960,8 +948,7 @@ public class startMenu : MonoBehaviour
 	public virtual
 	void twitterPressed()
     {
-        float tmpTime;
-        tmpTime = Time.realtimeSinceStartup;
+        float tmpTime = Time.realtimeSinceStartup;
         // The app scheme is tried first. The web profile opens when the check finds no more than 1
         // second has passed.
         Application.OpenURL("twitter:///user?screen_name=studio_dev");
@@ -972,8 +959,7 @@ public class startMenu : MonoBehaviour
 	public virtual
 	void twitterFredPressed()
     {
-        float tmpTime;
-        tmpTime = Time.realtimeSinceStartup;
+        float tmpTime = Time.realtimeSinceStartup;
         Application.OpenURL("twitter:///user?screen_name=art_dev");
         if (Time.realtimeSinceStartup - tmpTime <= 1f)
             Application.OpenURL("http://www.twitter.com/art_dev");
@@ -982,8 +968,7 @@ public class startMenu : MonoBehaviour
 	public virtual
 	void twitterIanPressed()
     {
-        float tmpTime;
-        tmpTime = Time.realtimeSinceStartup;
+        float tmpTime = Time.realtimeSinceStartup;
         Application.OpenURL("twitter:///user?screen_name=sound_dev");
         if (Time.realtimeSinceStartup - tmpTime <= 1f)
             Application.OpenURL("http://www.twitter.com/sound_dev");
