@@ -29,7 +29,7 @@ public class AIcard : MonoBehaviour
 	{
 		myTrans = transform;
 		mainCamera = Camera.main;
-		orthCamera = (tk2dCamera)GameObject.Find("tk2dCamera").GetComponent(typeof(tk2dCamera));
+		orthCamera = GameObject.Find("tk2dCamera").GetComponent<tk2dCamera>();
 	}
 	
 	public virtual void Update()
@@ -69,7 +69,7 @@ public class AIcard : MonoBehaviour
 		startPos = startLoc;
 		// Each card lands 70 units below the previous one: the third card (count 2) lands at y =
 		// -140. The shared counter is read before it is incremented.
-		endPos = new Vector3(0, (short)-70*randomLvl.aiCardCount, 0.3f);
+		endPos = new Vector3(0, -70*randomLvl.aiCardCount, 0.3f);
 		randomLvl.aiCardCount++;
 		
 		StartCoroutine( slideToSide() );

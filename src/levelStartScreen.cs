@@ -83,7 +83,7 @@ public class levelStartScreen : MonoBehaviour //the png/card "splash" screen at 
 			s = Resources.Load("src/GUI/adventureBook_Isle", typeof(Sprite)) as Sprite;
 		}
 		
-		(background.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = s as Sprite;
+		background.GetComponent<SpriteRenderer>().sprite = s;
 	}
 	
 	public virtual void Start()

@@ -11,12 +11,12 @@ public class spriteSwapper : MonoBehaviour
 	public virtual void OnEnable()
 	{
 		// Also runs in edit mode. An empty name leaves the sprite unchanged.
-		if(mySprite != string.Empty) (GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = Resources.Load(path+mySprite, typeof(Sprite)) as Sprite;
+		if(mySprite != string.Empty) GetComponent<SpriteRenderer>().sprite = Resources.Load(path+mySprite, typeof(Sprite)) as Sprite;
 	}
 	
 	public virtual void OnDisable()
 	{
-		(GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = null; //disable it
+		GetComponent<SpriteRenderer>().sprite = null; //disable it
 		// Clearing the reference first lets this call free the sprite.
 		Resources.UnloadUnusedAssets();
 	}

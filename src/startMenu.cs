@@ -340,7 +340,7 @@ public class startMenu : MonoBehaviour
                     scaledObj = pickedObject;
                     scaledObjStartPos = pickedObject.transform.position;
                     pickedObject.collider.enabled = false;
-                    iTween.ScaleTo(pickedObject.gameObject, new Vector3(1, 1, 1), .5f);
+                    iTween.ScaleTo(pickedObject, new Vector3(1, 1, 1), .5f);
                     iTween.MoveTo(scaledObj, pickedObject.transform.parent.parent.position + new Vector3(0f, 0f, -5f), .5f);
                 }
                 else if (pickedObject.tag == "negTraitCard")
@@ -350,7 +350,7 @@ public class startMenu : MonoBehaviour
                     scaledObj = pickedObject;
                     scaledObjStartPos = pickedObject.transform.position;
                     pickedObject.collider.enabled = false;
-                    iTween.ScaleTo(pickedObject.gameObject, new Vector3(1, 1, 1), .5f);
+                    iTween.ScaleTo(pickedObject, new Vector3(1, 1, 1), .5f);
                     // Negative cards live on the panel that traitCardsParent slides to x = -1536.
                     // The extra 1536 keeps the zoomed card centred on that panel.
                     iTween.MoveTo(scaledObj, pickedObject.transform.parent.parent.position + new Vector3(1536, 0f, -5f), .5f);
@@ -362,7 +362,7 @@ public class startMenu : MonoBehaviour
                     scaledObj = pickedObject;
                     scaledObjStartPos = pickedObject.transform.position;
                     pickedObject.collider.enabled = false;
-                    iTween.ScaleTo(pickedObject.gameObject, new Vector3(1, 1, 1), .5f);
+                    iTween.ScaleTo(pickedObject, new Vector3(1, 1, 1), .5f);
                     // Locked cards sit one level deeper in the hierarchy, hence
                     // parent.parent.parent. The parent's name tells which panel they belong to.
                     if (pickedObject.transform.parent.name == "posLockedTraitCards")
